@@ -27,7 +27,7 @@ public class Targa
 		switch (bpp)
 		{
 		case 16: 
-			UInt16 pixel = (UInt16)((pPixel[0]<<8) + pPixel[1]);
+			UInt16 pixel = (UInt16)((pPixel[1]<<8) + pPixel[0]);
 			c.r = ((pixel & 0x007C00) >> 10) / 31.0f;
 			c.g = ((pixel & 0x0003E0) >> 5) / 31.0f;
 			c.b = (pixel & 0x00001F) / 31.0f;
@@ -48,7 +48,7 @@ public class Targa
 		{
 		case 16:
 
-			UInt16 pixel = (UInt16)((pPixel[offset]<<8) + pPixel[offset+1]);
+			UInt16 pixel = (UInt16)((pPixel[offset+1]<<8) + pPixel[offset]);
 			r = (int)(255*(((pixel & 0x007C00) >> 10) / 31.0f));
 			g = (int)(255*(((pixel & 0x0003E0) >> 5) / 31.0f));
 			b = (int)(255*((pixel & 0x00001F) / 31.0f));
