@@ -76,7 +76,6 @@ public class Targa
 	{
 		using (FileStream file = new FileStream(fid, FileMode.Open, FileAccess.Read))
 		{
-			BinaryReader reader = new BinaryReader(file);
 			file.Seek(16, SeekOrigin.Begin);
 			
 			return file.ReadByte();
