@@ -128,8 +128,6 @@ public class Targa
 		UInt16 w,h_;
 		File.Read(f, out w);
 		File.Read(f, out h_);
-		int wa = w;
-		int ha = h_;
 
 		// Pixel Depth
 		byte_val = (byte)f.ReadByte();
@@ -159,7 +157,7 @@ public class Targa
 		// Skip to the Palette, if exists
 		f.Seek(IDlength, SeekOrigin.Current);
 
-		int wBytes, hBytes, palSizeInBytes, pixelSizeInBytes;
+		int palSizeInBytes, pixelSizeInBytes;
 
 		pixelSizeInBytes = h.bpp / 8;
 
@@ -183,11 +181,9 @@ public class Targa
 		h.dataOffset = (UInt64)f.Position;
 		if (!h.bCompressed)
 		{
-			wBytes = (int)w;
-			hBytes = (int)h_;
 			double test;
-			test = wBytes;
-			test *= hBytes;
+			test = w;
+			test *= h_;
 			test *= pixelSizeInBytes;
 
 			if (test + h.dataOffset > UInt32.MaxValue)
@@ -197,8 +193,8 @@ public class Targa
 				throw new Exception("TGA file does not have enough data");
 		}
 
-		h.w = wa;
-		h.h = ha;
+		h.w = w;
+		h.h = h_;
 
 		switch (h.bpp)
 		{
