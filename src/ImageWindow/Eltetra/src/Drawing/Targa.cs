@@ -181,15 +181,15 @@ public class Targa
 		h.dataOffset = (UInt64)f.Position;
 		if (!h.bCompressed)
 		{
-			double test;
-			test = w;
-			test *= h_;
-			test *= pixelSizeInBytes;
+			double dataSize;
+			dataSize = w;
+			dataSize *= h_;
+			dataSize *= pixelSizeInBytes;
 
-			if (test + h.dataOffset > UInt32.MaxValue)
+			if (dataSize + h.dataOffset > UInt32.MaxValue)
 				throw new Exception("TGA files over 4 GB not supported");
 
-			if (test > (double)f.Length - (double)h.dataOffset)
+			if (dataSize > (double)f.Length - (double)h.dataOffset)
 				throw new Exception("TGA file does not have enough data");
 		}
 
