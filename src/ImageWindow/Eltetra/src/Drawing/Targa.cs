@@ -113,7 +113,7 @@ public class Targa
 		short colorMapLength=0;
 		byte csEntrySize=0;
 		
-		if (imagetype != 3)
+		if (!h.bGrayscale)
 		{
 			File.Read(f, out startIdx);
 			File.Read(f, out colorMapLength);
